@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace KMDLineEditor
+{
+    public partial class App : Application
+    {
+    }
+}
