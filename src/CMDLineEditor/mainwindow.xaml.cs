@@ -71,6 +71,13 @@ namespace CMDLineEditor
             checkedValues.RemoveAll(hasViewSlider);
             checkedValues.RemoveAll(hasRestrict);
             checkedValues.RemoveAll(hasRender);
+            checkedValues.RemoveAll(hasShadowDensity);
+            checkedValues.RemoveAll(hasAdapter);
+            // An empty Adapter box writes nothing, as the empty item of each list does.
+            if (adapter.Text != string.Empty)
+            {
+                checkedValues.Add("-adapter " + adapter.Text);
+            }
             // These change flags are set once and never cleared. Window_Loaded fills sWidth and
             // sHeight, which raises TextChanged, so width and height are written on every save.
             if (nWidthTextboxChanged == 1)
@@ -292,10 +299,11 @@ namespace CMDLineEditor
             }
             catch (DirectoryNotFoundException)
             {
-                // A stored folder that no longer exists deletes path.txt, so the next start asks
-                // for the folder again.
+                // A stored folder that no longer exists deletes path.txt and ends the program, so
+                // the next start asks for the folder again.
                 MessageBox.Show("Incorrect game path! Restart the application", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 File.Delete(Directory.GetCurrentDirectory() + "/path.txt");
+                Environment.Exit(0);
             }
             if (listFilesGtaiv.Length == 0)
             {
@@ -544,6 +552,16 @@ namespace CMDLineEditor
         private bool hasTexture(string texture)
         {
             return texture.Contains("-texturequality");
+        }
+
+        private bool hasShadowDensity(string density)
+        {
+            return density.Contains("-shadowdensity");
+        }
+
+        private bool hasAdapter(string adapterValue)
+        {
+            return adapterValue.Contains("-adapter");
         }
 
         /// <summary>
