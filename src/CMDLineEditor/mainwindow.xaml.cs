@@ -903,29 +903,29 @@ namespace CMDLineEditor
         /// <summary>
         /// This box and the slider update each other. Setting the slider to the value it already
         /// has raises no ValueChanged, which ends the round trip. The text is parsed with the
-        /// current culture.
+        /// current culture; text that is not a number leaves the slider as it is.
         /// </summary>
         private void detailBox_TextChanged(object sender, RoutedEventArgs e)
         {
-            if (detailBox.Text != string.Empty)
+            if (detailBox.Text != string.Empty && double.TryParse(detailBox.Text, out double detail))
             {
-                detailQuality.Value = Convert.ToDouble(detailBox.Text);
+                detailQuality.Value = detail;
             }
         }
 
         private void viewBox_TextChanged(object sender, RoutedEventArgs e)
         {
-            if (viewBox.Text != string.Empty)
+            if (viewBox.Text != string.Empty && double.TryParse(viewBox.Text, out double view))
             {
-                viewDistance.Value = Convert.ToDouble(viewBox.Text);
+                viewDistance.Value = view;
             }
         }
 
         private void plotnostBox_TextChanged(object sender, RoutedEventArgs e)
         {
-            if (plotnostBox.Text != string.Empty)
+            if (plotnostBox.Text != string.Empty && double.TryParse(plotnostBox.Text, out double density))
             {
-                shadowDensity.Value = Convert.ToDouble(plotnostBox.Text);
+                shadowDensity.Value = density;
             }
         }
     }
