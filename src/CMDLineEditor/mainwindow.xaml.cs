@@ -115,7 +115,7 @@ namespace CMDLineEditor
                 // The "0.0" format keeps one decimal in the current culture. The comma replacement
                 // makes cultures with a decimal comma write a dot: 2.5 becomes "2,5" and then
                 // "2.5".
-                checkedValues.Add("-availablevidmem " + vidMem.Value.ToString(string.Format("0.0")).Replace(',', '.'));
+                checkedValues.Add("-availablevidmem " + vidMem.Value.ToString("0.0").Replace(',', '.'));
             }
 
             if (nmemrestrict == 1)
@@ -136,17 +136,17 @@ namespace CMDLineEditor
             {
                 // The "0." format rounds to a whole number, so 42.6 is written as "43". The same
                 // applies to view distance and shadow density below.
-                checkedValues.Add("-detailquality " + detailQuality.Value.ToString(string.Format("0.")).Replace(',', '.'));
+                checkedValues.Add("-detailquality " + detailQuality.Value.ToString("0.").Replace(',', '.'));
             }
 
             if (nViewSlider == 1)
             {
-                checkedValues.Add("-viewdistance " + viewDistance.Value.ToString(string.Format("0.")).Replace(',', '.'));
+                checkedValues.Add("-viewdistance " + viewDistance.Value.ToString("0.").Replace(',', '.'));
             }
 
             if (nShadowDensity == 1)
             {
-                checkedValues.Add("-shadowdensity " + shadowDensity.Value.ToString(string.Format("0.")).Replace(',', '.'));
+                checkedValues.Add("-shadowdensity " + shadowDensity.Value.ToString("0.").Replace(',', '.'));
             }
 
             // Reflection quality maps by list position: Trilinear 0, x2 1, x4 2, x8 3. Any other
@@ -253,8 +253,7 @@ namespace CMDLineEditor
                 if (File.Exists(Directory.GetCurrentDirectory() + "/path.txt") == false || changegamedirclick == 1)
                 {
                     WPFFolderBrowserDialog folderBrowser = new WPFFolderBrowserDialog("Choose game directory");
-                    var result = folderBrowser.ShowDialog();
-                    if (result.GetValueOrDefault())
+                    if (folderBrowser.ShowDialog() == true)
                     {
                         gtaPath = folderBrowser.FileName;
                         listFilesGtaiv = Directory.GetFiles(gtaPath, "GTAIV.exe");
@@ -724,7 +723,7 @@ namespace CMDLineEditor
             // the text box further down in the XAML exists, hence the null check.
             if (vidMemBox != null)
             {
-                vidMemBox.Text = vidMem.Value.ToString(string.Format("0.0")).Replace(',', '.');
+                vidMemBox.Text = vidMem.Value.ToString("0.0").Replace(',', '.');
             }
             sliderVal = 1;
         }
@@ -803,7 +802,7 @@ namespace CMDLineEditor
         {
             if (detailBox != null)
             {
-                detailBox.Text = detailQuality.Value.ToString(string.Format("0."));
+                detailBox.Text = detailQuality.Value.ToString("0.");
             }
             detailSlider = 1;
         }
@@ -827,7 +826,7 @@ namespace CMDLineEditor
         {
             if (viewBox != null)
             {
-                viewBox.Text = viewDistance.Value.ToString(string.Format("0."));
+                viewBox.Text = viewDistance.Value.ToString("0.");
             }
             nViewSlider = 1;
         }
@@ -836,7 +835,7 @@ namespace CMDLineEditor
         {
             if (plotnostBox != null)
             {
-                plotnostBox.Text = shadowDensity.Value.ToString(string.Format("0."));
+                plotnostBox.Text = shadowDensity.Value.ToString("0.");
             }
             nShadowDensity = 1;
         }
@@ -849,7 +848,7 @@ namespace CMDLineEditor
         {
             // About is opened as a modal child of this window.
             About showAbout = new About {Owner = this};
-            var result = showAbout.ShowDialog();
+            showAbout.ShowDialog();
             showAbout.Close();
         }
 
@@ -876,8 +875,7 @@ namespace CMDLineEditor
         /// </summary>
         private void MakeBackup_Tick(object sender, EventArgs e)
         {
-            var autoBackupPath = gtaPath;
-            var autoBackupPathDirectory = Path.Combine(autoBackupPath, "_[BACKUP]");
+            var autoBackupPathDirectory = Path.Combine(gtaPath, "_[BACKUP]");
             if (Directory.Exists(File.ReadAllText(Directory.GetCurrentDirectory() + "/path.txt") + "/_[BACKUP]") == false && File.Exists(File.ReadAllText(Directory.GetCurrentDirectory() + "/path.txt") + "/commandline.txt"))
             {
                 var autobackup = MessageBox.Show(this, "Detected old commandline.txt file, would you like to do a backup?\nThe old one will be moved.", "WARNING", MessageBoxButton.YesNo);
