@@ -18,8 +18,8 @@ namespace CMDLineEditor
     /// </summary>
     public partial class MainWindow
     {
-        private int avm;
-        private int detailSlider;
+        private int nAvailableMem;
+        private int nDetailSlider;
         private string gtaPath;
         private string[] listFilesEflc;
         private string[] listFilesGtaiv;
@@ -35,7 +35,7 @@ namespace CMDLineEditor
         private int nrefresh;
         private string sResolutionHeight;
         private string sResolutionWidth;
-        private int sliderVal;
+        private int nVidMemSlider;
         private string version;
         private FileVersionInfo versionInfo;
         private int changegamedirclick;
@@ -110,7 +110,7 @@ namespace CMDLineEditor
                 checkedValues.RemoveAll(hasRefresh);
             }
 
-            if (sliderVal == 1)
+            if (nVidMemSlider == 1)
             {
                 // The "0.0" format keeps one decimal in the current culture. The comma replacement
                 // makes cultures with a decimal comma write a dot: 2.5 becomes "2,5" and then
@@ -127,12 +127,12 @@ namespace CMDLineEditor
                 checkedValues.RemoveAll(hasRestrict);
             }
 
-            if (avm == 1)
+            if (nAvailableMem == 1)
             {
                 checkedValues.Add("-percentvidmem " + availableMem.Text);
             }
 
-            if (detailSlider == 1)
+            if (nDetailSlider == 1)
             {
                 // The "0." format rounds to a whole number, so 42.6 is written as "43". The same
                 // applies to view distance and shadow density below.
@@ -725,7 +725,7 @@ namespace CMDLineEditor
             {
                 vidMemBox.Text = vidMem.Value.ToString("0.0").Replace(',', '.');
             }
-            sliderVal = 1;
+            nVidMemSlider = 1;
         }
 
         private void memRestrict_SelectionChanged(object sender, RoutedEventArgs e)
@@ -765,7 +765,7 @@ namespace CMDLineEditor
 
         private void availableMem_TextChanged(object sender, RoutedEventArgs e)
         {
-            avm = 1;
+            nAvailableMem = 1;
         }
 
         private void enableAliasing_Checked(object sender, RoutedEventArgs e)
@@ -804,7 +804,7 @@ namespace CMDLineEditor
             {
                 detailBox.Text = detailQuality.Value.ToString("0.");
             }
-            detailSlider = 1;
+            nDetailSlider = 1;
         }
 
         private void reflectionQuality_SelectionChanged(object sender, RoutedEventArgs e)
